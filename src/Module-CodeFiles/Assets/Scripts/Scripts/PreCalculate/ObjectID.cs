@@ -1,0 +1,7 @@
+using UnityEngine;
+using ModTool.Interface;
+
+public class ObjectID : ModBehaviour
+{
+    public string GOID;
+}
