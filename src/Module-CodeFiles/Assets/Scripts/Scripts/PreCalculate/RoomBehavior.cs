@@ -71,8 +71,7 @@ public class RoomBehavior : ModBehaviour
         AllFinishRooms.CopyTo(AllPieces, AllStraightRooms.Length + AllLeftTurns.Length + AllRightTurns.Length);
 
 
-        IndexRotation = (int)Mathf.Repeat(IndexRotation, AllPieces.Length - 1);
-        IndexRotation++;
+        IndexRotation = (int)Mathf.Repeat(IndexRotation + 1, AllPieces.Length);
 
         //Seed Controlled Spawning
         if (RoomOption.GenerateFromSeed)
