@@ -120,13 +120,17 @@ public static class Example
         return waypoint;
     }
 
-    // Runs frames until done() holds, or count frames when there is nothing to wait for.
+    // Runs count frames, or fewer when done() holds after one.
     public static void Frames(int count, Func<bool> done = null)
     {
-        for (int i = 0; i < count && (done == null || !done()); i++)
+        for (int i = 0; i < count; i++)
         {
             PlayerLoop.Frame(FrameTime);
             Elapsed += FrameTime;
+            if (done != null && done())
+            {
+                return;
+            }
         }
     }
 
