@@ -127,7 +127,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>() =>
-            activeInHierarchy ? Components.OfType<T>().Concat(transform.Children.SelectMany(c => c.GetComponentsInChildren<T>())).ToArray() : new T[0];
+            activeInHierarchy ? Components.OfType<T>().Concat(transform.Children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>())).ToArray() : new T[0];
 
         // Calls the named method on every component of the object, as Unity's physics does with its trigger messages.
         public void SendMessage(string methodName, object value)
@@ -152,7 +152,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
     }
 
     public class Behaviour : Component
