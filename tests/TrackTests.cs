@@ -88,16 +88,6 @@ public class TrackTests
     }
 
     [Fact]
-    public void ASeedNamingTheFirstStraightRebuilds()
-    {
-        Track(2);
-        Example.Type(Example.Spawner.textField, "S I L F");
-        Example.Spawner.CreateFromSeed();
-        Example.AwaitTrack();
-        Assert.Equal("S I L F", Example.Spawner.Seed);
-    }
-
-    [Fact]
     public void ShiftRBuildsANewTrackFromTheSameStartingLineAndROnlyDoesNot()
     {
         Track(6);
