@@ -13,7 +13,7 @@ public class TimeTrialTests
         Example.Build();
         Enter(Example.FirstTrigger);
         Example.Frames(32);
-        Assert.Equal("Time:00:00.0", TimerText);
+        Assert.Equal("Time:00:00.000", TimerText);
         Enter(Example.SecondTrigger);
         Example.Frames(96);
         Assert.Equal("Time:00:01.500", TimerText);
@@ -21,20 +21,20 @@ public class TimeTrialTests
         Example.Frames(32);
         Assert.Equal("Time:00:01.500", TimerText);
         Example.Press("joystick button 1");
-        Assert.Equal("Time:00:00.0", TimerText);
+        Assert.Equal("Time:00:00.000", TimerText);
     }
 
     [Fact]
-    public void StopWatchTogglesTheTimerAndTheTextShowsTwoDigitMinutesAndSeconds()
+    public void StopWatchTogglesTheTimerAndTheTextPadsMinutesSecondsAndMilliseconds()
     {
         Example.Build();
         Example.Timer.TimerTime = 671.5f;
         Example.Timer.StopWatch();
-        Example.Frames(32);
-        Assert.Equal("Time:11:12.0", TimerText);
+        Example.Frames(36);
+        Assert.Equal("Time:11:12.062", TimerText);
         Example.Timer.StopWatch();
         Example.Frames(32);
-        Assert.Equal("Time:11:12.0", TimerText);
+        Assert.Equal("Time:11:12.062", TimerText);
     }
 
     [Fact]

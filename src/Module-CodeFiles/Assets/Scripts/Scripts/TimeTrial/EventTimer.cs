@@ -100,7 +100,7 @@ public class EventTimer : ModBehaviour {
             {
                 SecondString = "" + (int)seconds; 
             }
-            TimerString.text = "Time:" + MinuteString + ":" + SecondString + "." + mseconds;
+            TimerString.text = "Time:" + MinuteString + ":" + SecondString + "." + mseconds.ToString("000");
         }
         else
         {
