@@ -62,7 +62,7 @@ public class TimeTrialTests
     [InlineData("Player_Networked", false, false, true)]
     [InlineData("Player_Networked", false, true, false)]
     [InlineData("CarA", false, false, false)]
-    public void TriggersTakeThePlayersAllowedInAndOnlyTheHumanOut(string root, bool singleplayer, bool finish, bool entered)
+    public void TriggersTakeThePlayersAllowedInAndLetThemOut(string root, bool singleplayer, bool finish, bool entered)
     {
         Example.Build();
         TimerTrigger trigger = Example.FirstTrigger;
@@ -72,6 +72,6 @@ public class TimeTrialTests
         Enter(trigger);
         Assert.Equal(entered, trigger.InTrigger);
         trigger.gameObject.SendMessage("OnTriggerExit", Example.Player);
-        Assert.Equal(entered && root != "Player_Human", trigger.InTrigger);
+        Assert.False(trigger.InTrigger);
     }
 }

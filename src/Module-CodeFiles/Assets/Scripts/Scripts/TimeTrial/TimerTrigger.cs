@@ -33,7 +33,7 @@ public class TimerTrigger : ModBehaviour {
 
     void OnTriggerExit(Collider other)
     {
-        if (other.transform.root.name == "Player_Human")
+        if (other.transform.root.name == "Player_Human" || other.transform.root.name == "Player_Networked")
         {
             InTrigger = false;
         }
