@@ -43,6 +43,15 @@ public class TrackTests
     }
 
     [Fact]
+    public void TheSpawnerFindsRoomParentByNameWhenItIsNotSet()
+    {
+        Example.Build();
+        Example.Spawner.TheRoomParent = null;
+        Example.AwaitTrack();
+        Assert.True(Example.Spawner.GeneratedSeed);
+    }
+
+    [Fact]
     public void SeedShownListsTheGOIDsFromStartToFinish()
     {
         string[] ids = Track(10);

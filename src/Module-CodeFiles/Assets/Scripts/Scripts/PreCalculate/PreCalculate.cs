@@ -99,6 +99,11 @@ public class PreCalculate : ModBehaviour
             CreateFromSeed();
         }
 
+        if (TheRoomParent == null)
+        {
+            TheRoomParent = GameObject.Find("RoomParent");
+        }
+
         //Counting Spawned Rooms
         SpawnedRooms = TheRoomParent.GetComponentsInChildren<RoomBehavior>();
         SpawnedRoomIds = FindObjectsOfType<ObjectID>();
@@ -106,11 +111,6 @@ public class PreCalculate : ModBehaviour
 
         SeedArray = SeedInput.Split(' ');
         GeneratedSeedArray = Seed.Split(' ');
-
-        if (TheRoomParent == null)
-        {
-            TheRoomParent = GameObject.Find("RoomParent");
-        }
 
         //Reset Control
         if ((Input.GetKey("left shift") && Input.GetKeyDown("r")) && GeneratedSeed)
