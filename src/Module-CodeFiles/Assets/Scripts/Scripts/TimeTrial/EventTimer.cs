@@ -7,7 +7,7 @@ public class EventTimer : ModBehaviour {
     public bool TimeStop = false;
 
     public InputField TimerString;
-    TimerTrigger[] TimeTrialTrigger;
+    TimerTrigger[] TimeTrialTriggers;
 
     public TimerTrigger FirstTTT;
     public TimerTrigger SecondTTT;
@@ -30,21 +30,21 @@ public class EventTimer : ModBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        TimeTrialTrigger = FindObjectsOfType<TimerTrigger>();
+        TimeTrialTriggers = FindObjectsOfType<TimerTrigger>();
 
-        foreach (TimerTrigger SingleObj in TimeTrialTrigger)
+        foreach (TimerTrigger Trigger in TimeTrialTriggers)
         {
-            if (SingleObj.IsFirstStartTrigger)
+            if (Trigger.IsFirstStartTrigger)
             {
-                FirstTTT = SingleObj;
+                FirstTTT = Trigger;
             }
-            if (SingleObj.IsSecondStartTrigger)
+            if (Trigger.IsSecondStartTrigger)
             {
-                SecondTTT = SingleObj;
+                SecondTTT = Trigger;
             }
-            if (SingleObj.IsFinish)
+            if (Trigger.IsFinish)
             {
-                FinishTTT = SingleObj;
+                FinishTTT = Trigger;
             }
         }
 
