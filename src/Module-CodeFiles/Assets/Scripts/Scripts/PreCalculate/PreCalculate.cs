@@ -10,7 +10,6 @@ public class PreCalculate : ModBehaviour
     public int CurrMaxRooms;
     public int MaxRooms = 50;
 
-    private GameObject SpawnedTP;
     public RoomBehavior[] SpawnedRooms;
     public ObjectID[] SpawnedRoomIds;
 
